@@ -1,0 +1,8 @@
+namespace DfdIO.DrawModel;
+
+/// <summary>
+/// Empty placeholder type with no members.
+/// </summary>
+public class DrawerHeader
+{
+}
