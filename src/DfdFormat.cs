@@ -1,4 +1,5 @@
 using GeoSigmaDrawLib;
+using System.Data;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -309,6 +310,38 @@ namespace DfdIO
             tr = null;
 
             return pointList;
+        }
+
+        /// <summary>
+        /// 从数据库字符串生成线：逗号分隔的"名称,X,Y"行，同名的连续行为一条线，图层为"0"
+        /// </summary>
+        public List<DfLine> GetLineListFromData(string dataString)
+        {
+            return GetLineList(DataToDfdString(dataString, new[] { ',' }));
+        }
+
+        /// <summary>
+        /// 从数据库表生成线，列顺序同字符串
+        /// </summary>
+        public List<DfLine> GetLineListFromData(DataTable dataTable)
+        {
+            return GetLineListFromData(string.Join(Environment.NewLine, dataTable.Rows.Cast<DataRow>().Select(r => string.Join(",", r.ItemArray))));
+        }
+
+        /// <summary>
+        /// 从数据库字符串生成点：逗号分隔的"名称,X,Y"行，图层为"0"
+        /// </summary>
+        public List<DfPoint> GetPointListFromData(string dataString)
+        {
+            return GetPointList("Layer M 0" + Environment.NewLine + DataToDfdString(dataString));
+        }
+
+        /// <summary>
+        /// 从数据库表生成点，列顺序同字符串
+        /// </summary>
+        public List<DfPoint> GetPointListFromData(DataTable dataTable)
+        {
+            return GetPointList(DfFormat.ToDfdPoint(dataTable, 0, 1, 2, -1, -1, -1));
         }
 
         /// <summary>
