@@ -7,12 +7,12 @@ using System.Threading.Tasks;
 namespace DfdIO.Elements
 {
     /// <summary>
-    /// Reads GB2312 text; Encoding.GetEncoding("GB2312") on .NET needs the CodePages provider
-    /// registered first.
+    /// Reads GB2312 text; the encoding is taken from the code-pages provider, so the calling
+    /// program needs to register nothing.
     /// </summary>
     public class DfdStreamReader : System.IO.StreamReader, IDfdReader
     {
-        static System.Text.Encoding DefaultEncoding = System.Text.Encoding.GetEncoding("GB2312");
+        static System.Text.Encoding DefaultEncoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding("GB2312");
 
         DfdReaderImpl impl;
 
@@ -130,7 +130,7 @@ namespace DfdIO.Elements
             "Version",
             "Display",
             "New",
-            "EndNEw",
+            "EndNew",
             "Name",
             "Class Layer",
             "Layer M",
@@ -215,10 +215,11 @@ namespace DfdIO.Elements
                 var isBreakWhenLineEmpty = HasFlag(option, ReadUntilOption.BreakWhenLineEmpty);
                 var isLineEmpty = string.IsNullOrWhiteSpace(line);
 
-                // A predicate match ends the block, and that line is neither stored nor pushed
-                // back.
+                // A predicate match ends the block; that line is not stored but pushed back, so
+                // the outer loop reads it next.
                 if (pred != null && pred(line))
                 {
+                    EnqueueCache(line);
                     break;
                 }
 

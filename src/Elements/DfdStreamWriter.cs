@@ -9,7 +9,7 @@ namespace DfdIO.Elements
     /// </summary>
     public class DfdStreamWriter : System.IO.StreamWriter, IDfdWriter
     {
-        static System.Text.Encoding DefaultEncoding = System.Text.Encoding.GetEncoding("GB2312");
+        static System.Text.Encoding DefaultEncoding = System.Text.CodePagesEncodingProvider.Instance.GetEncoding("GB2312");
 
         public DfdStreamWriter(System.IO.Stream stream)
             : base(stream, DefaultEncoding)
@@ -60,7 +60,7 @@ namespace DfdIO.Elements
         {
             // Uses FormatProvider so that numbers are written in the writer's culture, which
             // should match the culture used when reading.
-            await WriteLineAsync(string.Format(FormatProvider, format, arg));
+            await base.WriteLineAsync(string.Format(FormatProvider, format, arg));
         }
     }
 }
