@@ -380,13 +380,10 @@ namespace DfdIO {
             List<string> lst = new List<string>();
 
             TextReader reader = new StringReader(data);
-            // The first layer line, which SkipHeadDFD consumed, is never checked, so it cannot
-            // appear in the result.
-            string strLayerInfo = SkipHeadDFD(reader);
+            // The first layer line, which SkipHeadDFD consumed, is checked like the lines after it.
             string currentLayer = "0";
 
-            while (reader.Peek() >= 0) {
-                strLayerInfo = reader.ReadLine();
+            for (string strLayerInfo = SkipHeadDFD(reader); strLayerInfo != null; strLayerInfo = reader.ReadLine()) {
                 if (strLayerInfo.StartsWith("W ")) {
                     continue;
                 }
@@ -547,6 +544,7 @@ namespace DfdIO {
                 if (xmlReader.NodeType == XmlNodeType.Element) {
                     if (xmlReader.Name == "Data") {
                         var data = xmlReader.ReadInnerXml();
+                        pointList.AddRange(GetLineListFromString(data));
                     }
                 }
             }

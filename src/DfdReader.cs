@@ -155,11 +155,12 @@ namespace DfdIO
                     else if (nflag == 1)
                     {
                         xyz = s.Split(',');
-                        // The first coordinate line without a comma stops the whole read, not just
-                        // the current polyline.
+                        // A line without a comma, such as the "C" of a closed line or a line type,
+                        // closes the current polyline; reading goes on with the next one.
                         if (xyz.Length < 2)
                         {
-                            break;
+                            nflag = 0;
+                            ldfReturn.Add(ldf);
                         }
                         else
                         {
@@ -502,10 +503,9 @@ namespace DfdIO
                 while (sr.Peek() >= 0)
                 {
                     line = sr.ReadLine();
-                    // The match uses a suffix test, so a point whose name ends with pointName also
-                    // matches. Z is never set, and if nothing matches an empty DfPoint is returned
-                    // instead of null.
-                    if (line.EndsWith(pointName) && line.StartsWith("3dPoint"))
+                    // The name is the last space-separated field of the record, compared whole. If
+                    // nothing matches an empty DfPoint is returned instead of null.
+                    if (line.StartsWith("3dPoint") && line.Split(' ').Last() == pointName)
                     {
                         string[] s = line.Split(',');
                         dFPoint.Name = pointName;
@@ -513,6 +513,7 @@ namespace DfdIO
                         // is cut off before parsing X.
                         dFPoint.X = double.Parse(s[0].Substring(7, s[0].Length - 7));
                         dFPoint.Y = double.Parse(s[1]);
+                        dFPoint.Z = double.Parse(s[2].Split(' ')[0]);
                         break;
                     }
                 }
@@ -658,9 +659,8 @@ namespace DfdIO
         }
 
         /// <summary>
-        /// Collects the leading lines of the file up to the first line that is not one of the
-        /// listed section or record keywords, or up to a "FONT " line. The stopping line itself is
-        /// not included.
+        /// Collects the leading lines of the file up to the first line that starts with one of the
+        /// listed section or record keywords. The stopping line itself is not included.
         /// </summary>
         private string readHeadDFD(StreamReader dfdReader, out long position)
         {
@@ -673,18 +673,15 @@ namespace DfdIO
                 // only line content. ReplaceStyles ignores this value.
                 pos += dfdReader.CurrentEncoding.GetByteCount(s);
                 s = dfdReader.ReadLine();
-                // Because && binds tighter than ||, a "FONT " line stops the loop even though it
-                // matches none of the keywords. Every other line stops it only when it starts with
-                // none of the keywords.
-                if (!s.StartsWith("New ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("Class ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("Layer ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("HowToViewPoint", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("HowToViewCurve", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("State ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("Color ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("Pline ", StringComparison.CurrentCultureIgnoreCase)
-                    && !s.StartsWith("3dPoint ", StringComparison.CurrentCultureIgnoreCase)
+                if (s.StartsWith("New ", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("Class ", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("Layer ", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("HowToViewPoint", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("HowToViewCurve", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("State ", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("Color ", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("Pline", StringComparison.CurrentCultureIgnoreCase)
+                    || s.StartsWith("3dPoint ", StringComparison.CurrentCultureIgnoreCase)
                     || s.StartsWith("FONT ", StringComparison.CurrentCultureIgnoreCase))
                 {
                     break;

@@ -1,0 +1,95 @@
+namespace DfdIO.Tests;
+
+public class DfdReaderTests
+{
+    static readonly string[] Drawing = {
+        "Version 2022", "New S1", "Layer M Hidden", "Pline.X", "0,0", "1,1", "", "EndNew",
+        "Layer M Strata", "Pline.S1", "0,0", "10,0", "",
+        "Layer M Strata\\Top", "Pline.T1", "1,1", "2,2", "C", "", "Pline.T2", "3,3", "4,4", "",
+        "Layer M Fault", "Pline.F1", "5,5", "6,6", "", "3dPoint 1,2,3 0 AW1", "3dPoint 4,5,6 0 W1",
+        "Layer M Strata", "Pline.S2", "7,7", "8,8", "" };
+
+    static string Names(IEnumerable<DfLine> lines) => string.Join(",", lines.Select(l => $"{l.Layer}:{l.Name}:{l.Points.Count}"));
+
+    [Fact]
+    public void ReadsLinesByLayer()
+    {
+        using var t = new TempFiles();
+        var reader = new DfdReader(t.Write("d.dfd", Drawing));
+
+        Assert.Equal("Strata:S1:2,Strata:S2:2", Names(reader.GetDfdLinesByLayer("Strata", 0)));
+        Assert.Equal("Strata\\Top:T1:2,Strata\\Top:T2:2", Names(reader.GetDfdLinesByLayer("Top", 1)));
+        Assert.Equal("S1,T1,T2,F1,S2", string.Join(",", reader.GetDfdLinesByLayer("Strata", 0, true).Select(l => l.Name)));
+
+        Assert.Equal("Strata:S1:2,Strata:S2:2", Names(reader.GetDfdLinesByLayer("Strata")));
+        Assert.Equal("Strata\\Top:T1:2,Strata\\Top:T2:2", Names(reader.GetDfdLinesByLayer("Strata\\Top")));
+        Assert.Equal("S1,T1,T2,S2", string.Join(",", reader.GetDfdLinesByLayer("Strata", true).Select(l => l.Name)));
+        Assert.Null(new DfdReader(t.Path("missing.dfd")).GetDfdLinesByLayer("Strata"));
+    }
+
+    [Fact]
+    public void ListsAndSearchesLayers()
+    {
+        using var t = new TempFiles();
+        var reader = new DfdReader(t.Write("d.dfd", Drawing));
+        Assert.Equal(new[] { "Fault", "Strata", "Strata\\Top" }, reader.FindLayers());
+        Assert.Equal(new[] { "Strata", "Strata\\Top", "Strata" }, reader.SearchLayers("Str"));
+        Assert.Equal(new[] { "Fault" }, DfFormat.SearchChildLayers(string.Join("\n", Drawing), "Fa"));
+    }
+
+    [Fact]
+    public void FindsPoints()
+    {
+        using var t = new TempFiles();
+        var reader = new DfdReader(t.Write("d.dfd", Drawing));
+        DfPoint w1 = reader.GetPointByName("W1");
+        Assert.Equal(("W1", 4.0, 5.0, 6.0), (w1.Name, w1.X, w1.Y, w1.Z));
+        DfPoint none = reader.GetPointByName("Q");
+        Assert.Equal(((string)null, 0.0), (none.Name, none.X));
+
+        var points = reader.GetPointListFromString(string.Join("\n", Drawing));
+        Assert.Equal(new[] { ("AW1", "Fault", 3.0), ("W1", "Fault", 6.0) }, points.Select(p => (p.Name, p.Layer, p.Z)));
+    }
+
+    [Fact]
+    public void TakesOneElementOfEachWantedLayer()
+    {
+        using var t = new TempFiles();
+        var reader = new DfdReader(t.Write("d.dfd", Drawing.Append("Layer M Well").Append("3dPoint 7,8,9 0 W9").ToArray()));
+        var elements = reader.GetOneLayerElement(new List<string> { "Strata", "Fault", "Well" });
+        Assert.Equal(new[] { "Strata:S1", "Fault:F1", "Well:W9" }, elements.Select(e => $"{e.Layer}:{e.Name}"));
+        Assert.Equal(9.0, Assert.IsType<DfPoint>(elements[2]).Z);
+    }
+
+    [Fact]
+    public void ReadsAndReplacesStyles()
+    {
+        using var t = new TempFiles();
+        string path = t.Write("s.dfd", "Version 2022", "New S1", "Pline.X", "0,0", "", "EndNew",
+            "HowToViewCurve", "_Color", "Layer M Fault", "Layer HowToViewCurve",
+            "HowToViewPoint", "FONT", "Layer M Well", "Layer HowToViewPoint",
+            "Layer M Fault", "Pline.F1", "1,1", "2,2", "");
+        var reader = new DfdReader(path);
+        Assert.Equal("HowToViewCurve\n_Color\nLayer M Fault\nLayer HowToViewCurve\nHowToViewPoint\nFONT\nLayer M Well\nLayer HowToViewPoint\nHowToViewCurve\r\n\r\nHowToViewPoint\n",
+            reader.GetLayerStyles().Replace(Environment.NewLine, "\n"));
+
+        Assert.True(reader.ReplaceStyles(path, "New S2\nCircle\nEndNew", "HowToViewCurve\nNoDraw\nLayer M Fault\nLayer HowToViewCurve"));
+        string text = File.ReadAllText(path);
+        Assert.StartsWith("Version 2022" + Environment.NewLine + Environment.NewLine + "New S2", text);
+        Assert.DoesNotContain("New S1", text);
+        Assert.DoesNotContain("_Color", text);
+        Assert.Contains("HowToViewPoint\r\nFONT", text);
+        Assert.EndsWith("Layer M Fault\r\nPline.F1\r\n1,1\r\n2,2\r\n\r\n", text);
+    }
+
+    [Fact]
+    public void ParsesLinesFromTextAndDml()
+    {
+        var reader = new DfdReader();
+        Assert.Equal("X:S1:2,X:T1:2,X:T2:2,X:F1:2,X:S2:2", Names(reader.GetLineListFromString(string.Join("\n", Drawing), "X")));
+        Assert.Equal("Strata\\Top:T1:2", Names(reader.GetLineListFromString(string.Join("\n", Drawing)).Where(l => l.Name == "T1")));
+
+        var dml = reader.GetLineListFromDmlString("<Root><Data>Layer M A\nPline.L1\n1,2\n3,4\n</Data><Other/><Data>Layer M B\nPline.L2\n5,6\n</Data></Root>");
+        Assert.Equal("A:L1:2,B:L2:1", Names(dml));
+    }
+}
