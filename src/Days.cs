@@ -33,9 +33,9 @@ namespace DfdIO
         object IEnumerator.Current => enumRator.Current;
 
         /// <summary>
-        /// Ignores index and returns the current name.
+        /// The font family name at index.
         /// </summary>
-        public string this[int index] => Current;
+        public string this[int index] => Entries[index].ToString();
 
         public void Dispose()
         {

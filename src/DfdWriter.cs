@@ -124,15 +124,16 @@ namespace DfdIO {
         }
 
         /// <summary>
-        /// Uses the fixed column order name, x, y, z, l, layer; dataFormat is not read.
+        /// Columns follow dataFormat: name, x, y, then z, l and layer as the format adds them; an
+        /// absent column is -1.
         /// </summary>
         public void WriteDfdPoint(string dataBlock, PointDataFormat dataFormat) {
             int nameIndex = 0;
             int xIndex = 1;
             int yIndex = 2;
-            int zIndex = 3;
-            int lIndex = 4;
-            int layerIndex = 5;
+            int zIndex = dataFormat >= PointDataFormat.NameXYZ ? 3 : -1;
+            int lIndex = dataFormat >= PointDataFormat.NameXYZL ? 4 : -1;
+            int layerIndex = dataFormat >= PointDataFormat.NameXYZLL ? 5 : -1;
             System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName, Append, parseEncoding(fileName));
             string str = DfFormat.ToDfdPoint(dataBlock, nameIndex, xIndex, yIndex, zIndex, lIndex, layerIndex);
             sw.Write(str);
