@@ -101,7 +101,7 @@ public class XyTests
     public void ScanningRulesOfTheReader()
     {
         var xy = new Xy();
-        xy.DfdReadBuffer(string.Join(Environment.NewLine, "Version 2010", "Scale", "0 5", "Layer M A", "3dPoint 1,2,3 45", "3dPoint 4,5,6", "Point 7,8"));
+        xy.DfdReadBuffer(string.Join(Environment.NewLine, "Version 2010", "Scale", "0 5", "Layer M A", "3dPoint 1,2,3 45", "3dPoint 4,5,6", "Point 7,8 9 Q"));
         Assert.Equal(2010, xy.Version);
         Assert.Equal(new SizeF(1, 1), xy.ScaleSize);
         var points = xy.Elements.OfType<DrawerPoint>().Select(p => (p.X, p.Y, p.Z, p.Angle, p.Name)).ToArray();
