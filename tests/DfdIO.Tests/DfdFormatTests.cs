@@ -1,11 +1,10 @@
 using System.Data;
+using static DfdIO.Tests.TempFiles;
 
 namespace DfdIO.Tests;
 
 public class DfdFormatTests
 {
-    static string Lines(params string[] lines) => string.Join(Environment.NewLine, lines) + Environment.NewLine;
-
     [Fact]
     public void ConvertsRowsToDrawingTextAndParsesIt()
     {

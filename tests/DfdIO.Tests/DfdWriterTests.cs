@@ -1,13 +1,12 @@
 using System.Data;
 using System.Drawing;
 using System.Text;
+using static DfdIO.Tests.TempFiles;
 
 namespace DfdIO.Tests;
 
 public class DfdWriterTests
 {
-    static string Lines(params string[] lines) => string.Join(Environment.NewLine, lines) + Environment.NewLine;
-
     static DataTable Table(params string[] columns)
     {
         var table = new DataTable();

@@ -15,5 +15,8 @@ public sealed class TempFiles : IDisposable
         return path;
     }
 
+    /// <summary>The lines joined and ended with Environment.NewLine, as the writers end them.</summary>
+    public static string Lines(params string[] lines) => string.Join(Environment.NewLine, lines) + Environment.NewLine;
+
     public void Dispose() => Directory.Delete(Dir, true);
 }
