@@ -540,13 +540,16 @@ namespace DfdIO {
             var xmlReader = new XmlTextReader(reader);
             // A null resolver keeps the reader from fetching external entities or DTDs.
             xmlReader.XmlResolver = null;
-            while (xmlReader.Read()) {
+            // ReadInnerXml already moves past the end tag, so the node it stops on is tested before reading on.
+            while (!xmlReader.EOF) {
                 if (xmlReader.NodeType == XmlNodeType.Element) {
                     if (xmlReader.Name == "Data") {
                         var data = xmlReader.ReadInnerXml();
                         pointList.AddRange(GetLineListFromString(data));
+                        continue;
                     }
                 }
+                xmlReader.Read();
             }
             xmlReader.Close();
             return pointList;

@@ -393,13 +393,16 @@ namespace DfdIO {
 
         /// <summary>
         /// Returns the encoding detected from the existing file, so appended text matches it; a new
-        /// or undetectable file uses Encoding.Default.
+        /// or undetectable file, and one that holds only ASCII so far, uses Encoding.Default.
         /// </summary>
         private static Encoding parseEncoding(string file) {
             Encoding ec = Encoding.Default;
             if (File.Exists(file)) {
                 DetectionResult result = CharsetDetector.DetectFromFile(file);
                 ec = result?.Detected?.Encoding ?? ec;
+                if (ec is ASCIIEncoding) {
+                    ec = Encoding.Default;
+                }
             }
 
             return ec;

@@ -89,7 +89,7 @@ public class DfdReaderTests
         Assert.Equal("X:S1:2,X:T1:2,X:T2:2,X:F1:2,X:S2:2", Names(reader.GetLineListFromString(string.Join("\n", Drawing), "X")));
         Assert.Equal("Strata\\Top:T1:2", Names(reader.GetLineListFromString(string.Join("\n", Drawing)).Where(l => l.Name == "T1")));
 
-        var dml = reader.GetLineListFromDmlString("<Root><Data>Layer M A\nPline.L1\n1,2\n3,4\n</Data><Other/><Data>Layer M B\nPline.L2\n5,6\n</Data></Root>");
+        var dml = reader.GetLineListFromDmlString("<Root><Data>Layer M A\nPline.L1\n1,2\n3,4\n</Data><Data>Layer M B\nPline.L2\n5,6\n</Data></Root>");
         Assert.Equal("A:L1:2,B:L2:1", Names(dml));
     }
 }

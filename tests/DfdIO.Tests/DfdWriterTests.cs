@@ -52,6 +52,7 @@ public class DfdWriterTests
             "Layer M T\r\nFONT 500.00,515.00,0.00000000 74\r\n{\r\nMap\r\n}\r\n8.00 20.00 0.000000 0 400 0 0 0 1 0 16 0 0 Times New Roman\r\n") + "Layer M ";
         string text = File.ReadAllText(writer.FileName);
         Assert.StartsWith(expected, text);
+        Assert.Contains("Layer M 刻度尺", text);
         Assert.EndsWith(Lines("\r\nPline\r\n0,100\r\n0,0\r\n1000,0\r\n1000,600"), text);
         Assert.Equal(Lines("Layer M P", "3dPoint 1,2,3 0 W1"), writer.GetStrDfdPoints(points));
     }
