@@ -354,10 +354,9 @@ namespace DfdIO.Elements
         class PointParser
         {
             /// <summary>
-            /// Needs three comma-separated numbers. Match is unanchored, so this can hit anywhere
-            /// in a line.
+            /// A "3dPoint x,y,z" record; the style and the name may follow.
             /// </summary>
-            static Regex regexData = new Regex($@"(?<x>{RegexHelper.Number}),(?<y>{RegexHelper.Number}),(?<z>{RegexHelper.Number})", RegexOptions.Compiled);
+            static Regex regexData = new Regex($@"3dPoint (?<x>{RegexHelper.Number}),(?<y>{RegexHelper.Number}),(?<z>{RegexHelper.Number})(?: (?<style>\d+))?(?: (?<name>\S+))?", RegexOptions.Compiled);
 
             Parsers parsers;
 
@@ -374,7 +373,14 @@ namespace DfdIO.Elements
                     return;
                 }
 
-                parsers.ForwardLayerParser.GetLastLayer(doc).CreatePoint(m.Groups["x"].Value, m.Groups["y"].Value, m.Groups["z"].Value);
+                var point = parsers.ForwardLayerParser.GetLastLayer(doc).Create3DPoint(m.Groups["name"].Value);
+                point.X = Convert.ToDouble(m.Groups["x"].Value);
+                point.Y = Convert.ToDouble(m.Groups["y"].Value);
+                point.Z = Convert.ToDouble(m.Groups["z"].Value);
+                if (m.Groups["style"].Success)
+                {
+                    point.Style = Convert.ToInt32(m.Groups["style"].Value);
+                }
 
                 await Task.CompletedTask;
             }
@@ -457,8 +463,7 @@ namespace DfdIO.Elements
 
             public async Task TryParse(DfdBaseDocument doc, IDfdReader reader)
             {
-                // A line with three numbers matches both regexes. If such a line is the current
-                // line, both a point and a line are created.
+                // PointParser takes a 3dPoint record, LineParser a Pline block.
                 await parsers.PointParser.TryParse(doc, reader);
                 await parsers.LineParser.TryParse(doc, reader);
 

@@ -138,6 +138,7 @@ namespace DfdIO.Elements
             "Color",
             "Donut",
             "Pline",
+            "3dPoint",
             "_Ellipse",
             "FGrid",
             "HowToViewCurve",

@@ -10,11 +10,14 @@ public class ElementModelTests
         "Version 2022", "New S1", "Version 2010", "Name S1", "Class Layer", "", "Layer M 0", "Pline.SL", "0,0", "1,1", "", "EndNew",
         "Class Layer", "Layer M A", "Layer ViewAndEdit", "Layer M B", "Layer ViewNotEdit", "",
         "HowToViewCurve", "_Color", "ValueZ 0.01", "Layer M A", "Layer HowToViewCurve", "Color 255",
-        "Layer M A", "Pline.L1", "1,2", "3,4", "Dash", "",
+        "Layer M A", "Pline.L1", "1,2", "3,4", "Dash", "", "3dPoint 5,6,7 3 W1", "3dPoint 8,9,10", "",
         "Layer M B", "3dPoint 9,10,11 0 P1", "Pline.L2", "5,6", "7,8", "" };
 
     static string Lines(DfdLayer layer) => string.Join("|", layer.Elements.OfType<DfdElementLine>()
         .Select(l => $"{l.Name}:{string.Join(";", l.Points.Select(p => $"{p.X},{p.Y}"))}:{string.Join(";", l.Properties)}"));
+
+    static string Points(DfdLayer layer) => string.Join("|", layer.Elements.OfType<DfdElement3DPoint>()
+        .Select(p => $"{p.Name}:{p.X},{p.Y},{p.Z}:{p.Style}"));
 
     static void AssertSymbol(DfdDocument doc)
     {
@@ -39,8 +42,8 @@ public class ElementModelTests
         DfdElementLine l1 = a.FindLineByName("L1");
         Assert.Equal(255, l1.Color.Value);
         Assert.Same(a.HowToViewCurves, l1.HowToViewCurves);
-        var point = Assert.IsType<DfdElementPoint>(b.Elements[0]);
-        Assert.Equal((9.0, 10.0, 11.0), (point.X, point.Y, point.Z));
+        Assert.Equal("W1:5,6,7:3|:8,9,10:0", Points(a));
+        Assert.Equal("P1:9,10,11:0", Points(b));
         AssertSymbol(doc);
     }
 
@@ -57,6 +60,8 @@ public class ElementModelTests
         Assert.Equal(new[] { "A", "B" }, cls.Layers.Select(l => l.Name));
         Assert.Equal("L1:1,2;3,4:Dash", Lines(cls.Layers[0]));
         Assert.Equal("L2:5,6;7,8:", Lines(cls.Layers[1]));
+        Assert.Equal("W1:5,6,7:3|:8,9,10:0", Points(cls.Layers[0]));
+        Assert.Equal("P1:9,10,11:0", Points(cls.Layers[1]));
         Assert.Equal(255, cls.Layers[0].FindLineByName("L1").Color.Value);
         AssertSymbol(again);
     }
