@@ -14,9 +14,9 @@ namespace DfdIO
             {  //如果是二进制文件，直接返回true
                 return true;
             }
-            // The extension is checked anywhere in the name, so a path like "a.kev.bak" also
-            // counts as a .kev file.
-            if(!fileName.Contains(".kev") && !Path.GetExtension(fileName).Equals(".kev"))
+            // The extension is checked anywhere in the file's own name, so a name like "a.kev.bak"
+            // also counts as a .kev file; folder names are not checked.
+            if(!Path.GetFileName(fileName).Contains(".kev") && !Path.GetExtension(fileName).Equals(".kev"))
             {   //如果不是kev文件，直接返回true
                 return true;
             }

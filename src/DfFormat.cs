@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using System.Linq;
@@ -41,7 +42,7 @@ namespace DfdIO {
                     // Null points are skipped rather than written, so the point count in the text
                     // can be smaller than the list count.
                     if (p != null) {
-                        sbString.AppendLine(String.Format("{0},{1}", p.X, p.Y));
+                        sbString.AppendLine(String.Format(CultureInfo.InvariantCulture, "{0},{1}", p.X, p.Y));
                     }
                 }
                 // The blank line ends the polyline. The readers treat an empty line as the end of
@@ -70,9 +71,11 @@ namespace DfdIO {
             DfLine tempLine = new DfLine();
 
             // SkipHeadDFD returns the first top-level line containing " M " outside any New/EndNew
-            // block. If none exists it returns the last line read or an empty string, and
-            // Substring(8) then throws when that line is shorter than 8 characters.
+            // block, or an empty string when none exists.
             string strLayerInfo = SkipHeadDFD(reader);
+            if (strLayerInfo.Length == 0) {
+                return lineList;
+            }
 
             currentLayer = strLayerInfo.Substring(8, strLayerInfo.Length - 8);
 
@@ -113,6 +116,10 @@ namespace DfdIO {
              
                 //是一个线的开始
                 if (strLayerInfo.StartsWith("Pline", StringComparison.CurrentCultureIgnoreCase)) {
+                    // A Pline header right after the vertices ends the open line as a blank would.
+                    if (flag == 1) {
+                        lineList.Add(tempLine);
+                    }
                     tempLine = new DfLine();
                     tempLine.Layer = currentLayer;
                     // "Pline" alone has no name. Otherwise the name starts after the separator at
@@ -144,7 +151,7 @@ namespace DfdIO {
                         lineList.Add(tempLine);
                         continue;
                     }
-                    tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
+                    tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0], CultureInfo.InvariantCulture), Convert.ToDouble(pointArray[1], CultureInfo.InvariantCulture)));
                 }
             }
 
@@ -204,9 +211,9 @@ namespace DfdIO {
                     pointArray = strLayerInfo.Substring(8, strLayerInfo.Length - 8).Split(',');
                     addArray = pointArray[2].Split(' ');
                     //添单个点
-                    point.X = Convert.ToDouble(pointArray[0]);
-                    point.Y = Convert.ToDouble(pointArray[1]);
-                    point.Z = Convert.ToDouble(addArray[0]);
+                    point.X = Convert.ToDouble(pointArray[0], CultureInfo.InvariantCulture);
+                    point.Y = Convert.ToDouble(pointArray[1], CultureInfo.InvariantCulture);
+                    point.Z = Convert.ToDouble(addArray[0], CultureInfo.InvariantCulture);
                     // Index 2 skips the l field, so "5 0 W1" gives Z 5 and Name "W1". A name that
                     // contains spaces is cut at the first space.
                     point.Name = addArray[2];
@@ -509,6 +516,11 @@ namespace DfdIO {
                         sb.Append(String.Format("Layer M {0}" + Environment.NewLine, CurLayer));
                     }
                 }
+                else if (CurLayer.Length == 0) {
+                    // Without a layer column every row goes on layer "0", as in the DataTable overload.
+                    CurLayer = "0";
+                    sb.Append("Layer M 0" + Environment.NewLine);
+                }
                 if (zIndex < 0) {
                     z = "0";
                 }
@@ -593,6 +605,10 @@ namespace DfdIO {
 
                 //是一个线的开始
                 else if (strLayerInfo.StartsWith("Pline")) {
+                    if (flag == 1) {
+                        tempLine.Layer = currentLayer;
+                        lineList.Add(tempLine);
+                    }
                     tempLine = new DfLine();
                     // Length 6 ("Pline." with nothing after it) also gives an empty name.
                     if (strLayerInfo.Length > 6) {
@@ -631,10 +647,10 @@ namespace DfdIO {
                     // Two fields give a 2-D point. Three or more use the third field as Z, and any
                     // further fields are ignored.
                     if (pointArray.Length == 2) {
-                        tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1])));
+                        tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0], CultureInfo.InvariantCulture), Convert.ToDouble(pointArray[1], CultureInfo.InvariantCulture)));
                     }
                     else {
-                        tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0]), Convert.ToDouble(pointArray[1]), Convert.ToDouble(pointArray[2])));
+                        tempLine.Points.Add(new DfPoint(Convert.ToDouble(pointArray[0], CultureInfo.InvariantCulture), Convert.ToDouble(pointArray[1], CultureInfo.InvariantCulture), Convert.ToDouble(pointArray[2], CultureInfo.InvariantCulture)));
                     }
 
                 }
@@ -653,8 +669,8 @@ namespace DfdIO {
         #region 工具方法
         /// <summary>
         /// Skips nested New/EndNew blocks, which are counted by depth. It returns the first line at
-        /// depth 0 whose " M " occurs after index 0. Lines that come before it, such as "W "
-        /// headers, are consumed.
+        /// depth 0 whose " M " occurs after index 0, or an empty string when there is none. Lines
+        /// that come before it, such as "W " headers, are consumed.
         /// </summary>
         private static string SkipHeadDFD(TextReader dfdReader) {
             var tempString = string.Empty;
@@ -677,7 +693,7 @@ namespace DfdIO {
                     }
                 }
             }
-            return tempString;
+            return iInner == 0 && tempString.IndexOf(" M ") > 0 ? tempString : string.Empty;
         }
         #endregion
     }

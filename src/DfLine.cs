@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Text;
 
 namespace DfdIO {
@@ -97,6 +98,7 @@ namespace DfdIO {
             DfLine aLine = new DfLine();
             aLine.Layer = Layer;
             aLine.Name = this.Name;
+            aLine.LineType = this.lineType;
             var array = new DfPoint[this.Points.Count];
             // The new list holds the same point objects, so editing a point changes both lines.
             aLine.Points.AddRange(Points.ToArray());
@@ -115,6 +117,7 @@ namespace DfdIO {
             }
             lineDes.Layer = Layer;
             lineDes.Name = this.Name;
+            lineDes.LineType = this.lineType;
             var array = new DfPoint[this.Points.Count];
             lineDes.Points.AddRange(Points.ToArray());
         }
@@ -148,9 +151,9 @@ namespace DfdIO {
             strLine.Append("\r\n");
 
             for (int i = 0; i < this.points.Count; i++) {
-                strLine.Append(points[i].X);
+                strLine.Append(points[i].X.ToString(CultureInfo.InvariantCulture));
                 strLine.Append(",");
-                strLine.Append(points[i].Y);
+                strLine.Append(points[i].Y.ToString(CultureInfo.InvariantCulture));
                 strLine.Append("\r\n");
             }
 

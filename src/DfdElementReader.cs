@@ -246,13 +246,17 @@ namespace DfdIO
 
                 string[] values = currentLine.Split(',');
                 // Any line with fewer than two comma fields, including the blank separator, ends
-                // the line and is consumed.
+                // the line and is consumed; the "C" marker also closes it.
                 if (values.Length < 2)
                 {
+                    if (currentLine == "C")
+                    {
+                        dfLine.LineType = LineTypeEnum.Close;
+                    }
                     break;
                 }
 
-                dfLine.Points.Add(new DfPoint(Convert.ToDouble(values[0]), Convert.ToDouble(values[1])));
+                dfLine.Points.Add(new DfPoint(Convert.ToDouble(values[0], System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(values[1], System.Globalization.CultureInfo.InvariantCulture)));
             }
 
             return dfLine;

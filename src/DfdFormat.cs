@@ -1,5 +1,6 @@
 using GeoSigmaDrawLib;
 using System.Data;
+using System.Globalization;
 using System.Text;
 using System.Text.RegularExpressions;
 
@@ -206,6 +207,12 @@ namespace DfdIO
                 }
                 else if (content.StartsWith("Pline"))
                 {
+                    // A Pline header right after the vertices ends the open line as a blank would.
+                    if (bPline == 1)
+                    {
+                        line.Layer = name;
+                        lineList.Add(line);
+                    }
                     line = new DfLine();
                     if (content.Length > 6)
                     {
@@ -238,11 +245,11 @@ namespace DfdIO
                         // XYZ.
                         if (strArray.Length == 2)
                         {
-                            line.Points.Add(new DfPoint(Convert.ToDouble(strArray[0]), Convert.ToDouble(strArray[1])));
+                            line.Points.Add(new DfPoint(Convert.ToDouble(strArray[0], CultureInfo.InvariantCulture), Convert.ToDouble(strArray[1], CultureInfo.InvariantCulture)));
                         }
                         else
                         {
-                            line.Points.Add(new DfPoint(Convert.ToDouble(strArray[0]), Convert.ToDouble(strArray[1]), Convert.ToDouble(strArray[2])));
+                            line.Points.Add(new DfPoint(Convert.ToDouble(strArray[0], CultureInfo.InvariantCulture), Convert.ToDouble(strArray[1], CultureInfo.InvariantCulture), Convert.ToDouble(strArray[2], CultureInfo.InvariantCulture)));
                         }
                     }
                 }
@@ -296,9 +303,9 @@ namespace DfdIO
                     pt = new DfPoint();
                     strArray = content.Substring(8, content.Length - 8).Split(',');
                     values = strArray[2].Split(' ');
-                    pt.X = Convert.ToDouble(strArray[0]);
-                    pt.Y = Convert.ToDouble(strArray[1]);
-                    pt.Z = Convert.ToDouble(values[0]);
+                    pt.X = Convert.ToDouble(strArray[0], CultureInfo.InvariantCulture);
+                    pt.Y = Convert.ToDouble(strArray[1], CultureInfo.InvariantCulture);
+                    pt.Z = Convert.ToDouble(values[0], CultureInfo.InvariantCulture);
                     pt.Name = values[2];
                     pt.Layer = name;
 
@@ -333,7 +340,7 @@ namespace DfdIO
         /// </summary>
         public List<DfPoint> GetPointListFromData(string dataString)
         {
-            return GetPointList("Layer M 0" + Environment.NewLine + DataToDfdString(dataString));
+            return GetPointList(DataToDfdString(dataString));
         }
 
         /// <summary>
@@ -346,8 +353,7 @@ namespace DfdIO
 
         /// <summary>
         /// Skips symbol definitions, including nested ones, and returns the first line outside them
-        /// containing " M " past position 0, or the last line read, or an empty string when the
-        /// input is empty.
+        /// containing " M " past position 0, or an empty string when there is none.
         /// </summary>
         private string SkipHeadDFD(TextReader dfdReader)
         {
@@ -377,7 +383,7 @@ namespace DfdIO
                 }
             }
 
-            return content;
+            return bSymbol == 0 && content.IndexOf(" M ") > 0 ? content : string.Empty;
         }
     }
 }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Text;
 using UtfUnknown;
@@ -133,6 +134,11 @@ namespace DfdIO
 
                     if (s.StartsWith("Pline", StringComparison.CurrentCultureIgnoreCase))
                     {
+                        // A Pline header right after the vertices ends the open polyline.
+                        if (nflag == 1)
+                        {
+                            ldfReturn.Add(ldf);
+                        }
                         ldf = new DfLine();
                         ldf.Layer = strLyr;
                         if (s.Length < 6)
@@ -164,7 +170,7 @@ namespace DfdIO
                         }
                         else
                         {
-                            ldf.Points.Add(new DfPoint(Convert.ToDouble(xyz[0]), Convert.ToDouble(xyz[1])));
+                            ldf.Points.Add(new DfPoint(Convert.ToDouble(xyz[0], CultureInfo.InvariantCulture), Convert.ToDouble(xyz[1], CultureInfo.InvariantCulture)));
                         }
                     }
                 }
@@ -417,11 +423,11 @@ namespace DfdIO
                         // 2, so a single space between z and the name throws an
                         // IndexOutOfRangeException.
                         strNZ = xyz[2].Split(' ');
-                        dfp.X = Convert.ToDouble(xyz[0]);
-                        dfp.Y = Convert.ToDouble(xyz[1]);
+                        dfp.X = Convert.ToDouble(xyz[0], CultureInfo.InvariantCulture);
+                        dfp.Y = Convert.ToDouble(xyz[1], CultureInfo.InvariantCulture);
                         if (!string.IsNullOrWhiteSpace(strNZ[0]))
                         {
-                            dfp.Z = Convert.ToDouble(strNZ[0]);
+                            dfp.Z = Convert.ToDouble(strNZ[0], CultureInfo.InvariantCulture);
                         }
 
                         dfp.Name = strNZ[2];
@@ -447,8 +453,8 @@ namespace DfdIO
                         {
                             line = sr.ReadLine();
                             // "W " lines inside a polyline are skipped. A repeated header for the
-                            // same layer keeps the polyline open, while a different layer ends the
-                            // read without adding the polyline.
+                            // same layer keeps the polyline open, while a different layer adds the
+                            // polyline and becomes the current layer.
                             if (line.StartsWith("W "))
                             {
                                 continue;
@@ -462,6 +468,9 @@ namespace DfdIO
                                 }
                                 else
                                 {
+                                    elements.Add(df);
+                                    s = sL;
+                                    bFind = FindLayerElement(elements, s);
                                     break;
                                 }
                             }
@@ -476,7 +485,7 @@ namespace DfdIO
                             }
                             else
                             {
-                                DfPoint p = new DfPoint(Convert.ToDouble(xyz[0]), Convert.ToDouble(xyz[1]));
+                                DfPoint p = new DfPoint(Convert.ToDouble(xyz[0], CultureInfo.InvariantCulture), Convert.ToDouble(xyz[1], CultureInfo.InvariantCulture));
                                 df.Points.Add(p);
                             }
                         }
@@ -511,9 +520,9 @@ namespace DfdIO
                         dFPoint.Name = pointName;
                         // The first comma part still has the 7-character "3dPoint" prefix, which
                         // is cut off before parsing X.
-                        dFPoint.X = double.Parse(s[0].Substring(7, s[0].Length - 7));
-                        dFPoint.Y = double.Parse(s[1]);
-                        dFPoint.Z = double.Parse(s[2].Split(' ')[0]);
+                        dFPoint.X = double.Parse(s[0].Substring(7, s[0].Length - 7), CultureInfo.InvariantCulture);
+                        dFPoint.Y = double.Parse(s[1], CultureInfo.InvariantCulture);
+                        dFPoint.Z = double.Parse(s[2].Split(' ')[0], CultureInfo.InvariantCulture);
                         break;
                     }
                 }
@@ -543,25 +552,26 @@ namespace DfdIO
             string left = string.Empty, mark = string.Empty;
             long position = 0;
 
-            var charsetDetector = CharsetDetector.DetectFromFile(FileName);
-            using (var srDes = new StreamReader(fileDes, charsetDetector.Detected.Encoding))
+            var encoding = DfdWriter.parseEncoding(fileDes);
+            using (var srDes = new StreamReader(fileDes, encoding))
             {
                 // The header and the remaining tail are read in two separate passes over fileDes,
                 // each with its own reader, because both helpers consume lines from the start of
-                // the stream. The encoding is detected from FileName, not from fileDes, and the
-                // same encoding is used to read and to rewrite fileDes.
+                // the stream. The encoding is detected from fileDes, and the same encoding is used
+                // to read and to rewrite fileDes.
                 head = readHeadDFD(srDes, out position);
             }
-            using (var srDes = new StreamReader(fileDes, charsetDetector.Detected.Encoding))
+            using (var srDes = new StreamReader(fileDes, encoding))
             {
-                skipStylesDFD(srDes);
+                // The line that ended the styles is already consumed, so it leads the tail.
+                left = skipStylesDFD(srDes) + Environment.NewLine;
 
-                left = srDes.ReadToEnd();
+                left += srDes.ReadToEnd();
             }
             // The file is rebuilt as header, new symbols, new styles, mark and then everything
             // after the old styles. The mark value is always empty here, so an extra blank line is
             // written in its place.
-            File.WriteAllText(fileDes, $"{head}{Environment.NewLine}{symbolData}{Environment.NewLine}{styleData}{Environment.NewLine}{mark}{Environment.NewLine}{left}", charsetDetector.Detected.Encoding);
+            File.WriteAllText(fileDes, $"{head}{Environment.NewLine}{symbolData}{Environment.NewLine}{styleData}{Environment.NewLine}{mark}{Environment.NewLine}{left}", encoding);
 
             return true;
         }
@@ -576,9 +586,8 @@ namespace DfdIO
             string sData = string.Empty;
             try
             {
-                // Unlike the other readers, this one uses Encoding.Default instead of a detected
-                // encoding, and any read failure returns null.
-                using (StreamReader sr = new StreamReader(FileName, System.Text.Encoding.Default))
+                // Any read failure returns null.
+                using (StreamReader sr = new StreamReader(FileName, DfdWriter.parseEncoding(FileName)))
                 {
                     sData = sr.ReadToEnd();
                 }
@@ -694,8 +703,9 @@ namespace DfdIO
         }
 
         /// <summary>
-        /// Advances the reader past the symbol blocks, the "Class Layer" run and at most one
-        /// HowToView style section. The line it returns has already been consumed.
+        /// Advances the reader past the symbol blocks, the "Class Layer" run and the HowToView
+        /// style sections that end with their closing line. The line it returns has already been
+        /// consumed.
         /// </summary>
         private string skipStylesDFD(StreamReader sr)
         {
@@ -745,6 +755,12 @@ namespace DfdIO
                             break;
                         }
                     }
+                    //样式正常结束，则继续跳过下一个样式
+                    if (s.StartsWith("Layer HowToViewCurve") || s.StartsWith("Layer HowToViewPoint"))
+                    {
+                        s = sr.ReadLine();
+                        continue;
+                    }
                 }
                 //如果再次出现HowToView则需要跳出循环，不再继续，因为基本的层面样式已经读到了
                 if (s.StartsWith("HowToViewPoint") || s.StartsWith("HowToViewCurve"))
@@ -752,7 +768,8 @@ namespace DfdIO
                     break;
                 }
                 // This unconditional break means that any branch which does not continue leaves
-                // after a single pass. Only the empty-line and "Class Layer" branches loop again.
+                // after a single pass. Only the empty-line, "Class Layer" and ended style branches
+                // loop again.
                 break;
             } while (sr.Peek() >= 0);
 

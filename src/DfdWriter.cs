@@ -82,7 +82,7 @@ namespace DfdIO {
         /// </summary>
         public void WriteDfdLine(string dataBlock, int nameIndex, int xIndex, int yIndex, int zIndex, int lIndex,
                                  int layerIndex) {
-            System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName, Append);
+            using System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName, Append);
             string line;
             System.IO.StringReader sr = new System.IO.StringReader(dataBlock);
             string[] array;
@@ -283,7 +283,7 @@ namespace DfdIO {
                 // The label size is 1/200 of the width, made four times larger for frames under
                 // one million square units, so small maps get readable text.
                 double dl = wd / 200;
-                if (ymax * xmax < 1000000) { //面积
+                if ((long) ymax * xmax < 1000000) { //面积
                     dl = dl * 4;
                 }
 
@@ -395,7 +395,7 @@ namespace DfdIO {
         /// Returns the encoding detected from the existing file, so appended text matches it; a new
         /// or undetectable file, and one that holds only ASCII so far, uses Encoding.Default.
         /// </summary>
-        private static Encoding parseEncoding(string file) {
+        internal static Encoding parseEncoding(string file) {
             Encoding ec = Encoding.Default;
             if (File.Exists(file)) {
                 DetectionResult result = CharsetDetector.DetectFromFile(file);

@@ -224,8 +224,8 @@ namespace DfdIO {
         public ElementMesh ReadFromFileHex() {
             ElementMesh aMesh = new ElementMesh();
             string sMesh = string.Empty;
-            var fs = new FileStream(fileName, FileMode.Open);
-            var sr = new StreamReader(fs, System.Text.Encoding.Default, true);
+            using var fs = new FileStream(fileName, FileMode.Open, FileAccess.Read);
+            using var sr = new StreamReader(fs, System.Text.Encoding.Default, true);
             //查找Mesh字段
             while (sr.Peek() > -1) {
                 sMesh = sr.ReadLine();
@@ -281,7 +281,7 @@ namespace DfdIO {
             // not null.
             if (sFormat.Equals("dfg", StringComparison.CurrentCultureIgnoreCase)) {
                 using (var binaryReader = new BinaryReader(decoderAfter)) {
-                    Read(binaryReader, ref aMesh);
+                    if (!Read(binaryReader, ref aMesh)) aMesh = null;
                 }
 
             }
@@ -358,7 +358,7 @@ namespace DfdIO {
         }
 
         public bool ReadHead() {
-            using (var reader = new BinaryReader(new FileStream(fileName, FileMode.Open))) {
+            using (var reader = new BinaryReader(new FileStream(fileName, FileMode.Open, FileAccess.Read))) {
 
                 // Layout: 3 tag bytes then an int32, done twice; then 6 tag bytes then a double,
                 // done six times; then one format byte.

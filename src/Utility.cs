@@ -38,7 +38,7 @@ namespace DfdIO
             double r2 = dy * dy + dx * dx;
             if (r2 < 1.0E-10)
             {
-                return 0;
+                return GetDistance(pt0, pt1);
             }
 
             // For a vertical segment, the foot of the perpendicular is (pt1.X, pt0.Y).

@@ -10,7 +10,7 @@ public class DfdElementReaderTests
         using var t = new TempFiles();
         string dfd = t.Write("w.dfd", new[] {
             "Version 2022", "New S1", "Layer M Inner", "Pline.X", "1,1", "EndNew",
-            "HowToViewCurve", "", "Layer M A", "Pline.L1", "1,2", "3,4", "",
+            "HowToViewCurve", "", "Layer M A", "Pline.L1", "1,2", "3.5,4", "C", "",
             "3dPoint 5,6,7 0 P1", "Layer M G" }.Concat(GridFiles.MeshBlock(1, 1, new double[] { 9 })).Concat(new[] { "Layer M B", "Pline.L2", "7,8", "" }).ToArray());
 
         var reader = new DfdElementReader(dfd);
@@ -21,9 +21,10 @@ public class DfdElementReaderTests
             seen.Add((line, reader.CurElementType, reader.LayerName));
             if (line == "Pline.L1")
             {
-                DfLine l1 = reader.ReadLineElement();
-                Assert.Equal(("L1", "A", 2), (l1.Name, l1.Layer, l1.Points.Count));
-                Assert.Equal((3.0, 4.0), (l1.Points[1].X, l1.Points[1].Y));
+                DfLine l1 = null;
+                TempFiles.InCulture("de-DE", () => l1 = reader.ReadLineElement());
+                Assert.Equal(("L1", "A", 2, LineTypeEnum.Close), (l1.Name, l1.Layer, l1.Points.Count, l1.LineType));
+                Assert.Equal((3.5, 4.0), (l1.Points[1].X, l1.Points[1].Y));
             }
         }
         Assert.Contains(("Pline.X", ElementType.ELEMENT_SYMBOLS, ""), seen);

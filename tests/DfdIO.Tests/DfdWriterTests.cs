@@ -42,7 +42,7 @@ public class DfdWriterTests
 
         string expected = Lines("Version 2022", "Layer M A", "Pline.L1", "1,2", "3,4", "",
             "", "Layer M B", "Pline.L2", "5,6,7,0", "8,9,10,0",
-            "Layer M P", "3dPoint 1,2,3 0 W1", "3dPoint 1,2,0 0 P1", "Layer M Q", "3dPoint 1,2,3 4 P2",
+            "Layer M P", "3dPoint 1,2,3 0 W1", "Layer M 0", "3dPoint 1,2,0 0 P1", "Layer M Q", "3dPoint 1,2,3 4 P2",
             "Layer M G", "", "Grid3D g.dfg", "", "Pline.D") + "FILE\n" + Lines("LINE",
             "Layer M F\r\nFGrid\r\n-10,-5\r\n1010,505\r\n167 84 8 20 29263\r\n0 0 1 1\r\n10 2309 ",
             "Layer M F\r\nFGrid\r\n-10,-5\r\n1022,505\r\n100 100 10 25 29263\r\n0 0 1 1\r\n3 2309 ",
@@ -55,6 +55,10 @@ public class DfdWriterTests
         Assert.Contains("Layer M 刻度尺", text);
         Assert.EndsWith(Lines("\r\nPline\r\n0,100\r\n0,0\r\n1000,0\r\n1000,600"), text);
         Assert.Equal(Lines("Layer M P", "3dPoint 1,2,3 0 W1"), writer.GetStrDfdPoints(points));
+
+        var big = new DfdWriter(t.Path("big.dfd"));
+        big.WriteFrame("F", 0, 0, 50000, 50000, false);
+        Assert.Contains("8334 8334 100 250 29263", File.ReadAllText(big.FileName));
     }
 
     [Fact]
@@ -89,6 +93,7 @@ public class DfdWriterTests
         string lineText = Lines("Layer M A", "Pline.L1", "1,2", "3,4", "", "Pline.L2", "5,6", "", "Layer M 0", "Pline.L3", "");
         Assert.Equal(lineText, DfFormat.DflineToString(lines));
         Assert.Equal(lineText, DfFormat.GetStringFromLine(lines));
+        InCulture("de-DE", () => Assert.Equal(Lines("Pline.", "1.5,2", ""), DfFormat.DflineToString(new List<DfLine> { new(new List<DfPoint> { new(1.5, 2) }) { Layer = "0" } })));
 
         var points = new[] { new DfPoint(1, 2) { Name = "P1", Layer = "0" }, new DfPoint(3, 4) { Name = "P2", Layer = "B" }, new DfPoint(5, 6) { Name = "P3", Layer = "" } };
         string pointText = "3dPoint 1,2,0 0 P1\r\nLayer M B\r\n3dPoint 3,4,0 0 P2\r\nLayer M 0\r\n3dPoint 5,6,0 0 P3\r\n";
@@ -99,11 +104,12 @@ public class DfdWriterTests
         Assert.Equal("Layer M M1\r\nPline\r\n1,2\r\n3,4\r\nC\r\n\r\n", made);
         DfLine read = Assert.Single(DfFormat.GetLineListFromString(made + made.Replace("M1", "M2"), "M1", 0, false));
         Assert.Equal(("", "M1", 2), (read.Name, read.Layer, read.Points.Count));
+        Assert.Empty(DfFormat.GetLineListFromString("Version 2022\n\n", "M1", 0, false));
 
         Assert.Equal(Lines("Layer M L", "FONT 25,20,0.00000000 148", "{", "Well A", "B", "}", "4.200000 11.000000 0.000000 0 400 0 0 0 0 3 2 1 2 宋体"),
             DfFormat.ToDfdFont("10,20,Well A,,B ", "L"));
 
-        Assert.Equal(Lines("3dPoint 1,2,0 0 P1"), DfFormat.ToDfdPoint("P1,1,2", 0, 1, 2));
+        Assert.Equal(Lines("Layer M 0", "3dPoint 1,2,0 0 P1"), DfFormat.ToDfdPoint("P1,1,2", 0, 1, 2));
         Assert.Equal(Lines("Layer M L", "3dPoint 1,2,5 7 P1", "3dPoint 3,4,6 8 P2"), DfFormat.ToDfdPoint("P1,1,2,5,7,L\nP2,3,4,6,8,L", 0, 1, 2, 3, 4, 5));
         DataTable table = Table("name", "x", "y", "layer");
         table.Rows.Add("P1", "1", "2", "Q");

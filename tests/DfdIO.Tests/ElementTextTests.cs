@@ -14,6 +14,7 @@ public class ElementTextTests
         line.Name = null;
         Assert.Equal("Pline\r\n1,2\r\n3,4\r\n\r\n\r\n", line.ToString(false));
         Assert.Equal("", new DfLine { Layer = "A" }.ToString(true));
+        InCulture("de-DE", () => Assert.Equal("Pline\r\n1.5,2\r\n\r\n\r\n", new DfLine(new List<DfPoint> { new(1.5, 2) }).ToString(false)));
 
         Assert.Equal(Lines("Layer M A", "3dPoint 1,2,3 0 W1", ""), new DfPoint(1, 2, 3) { Name = "W1", Layer = "A" }.ToString(true));
 

@@ -12,6 +12,7 @@ public class GeometryTests
         Assert.Equal(Math.Sqrt(53), Utility.GetPointDistance(P(6, 7), P(0, 0), P(4, 0)), 10);
         Assert.Equal(3, Utility.GetPointDistance(P(4, 5), P(1, 0), P(1, 10)));
         Assert.Equal(Math.Sqrt(8), Utility.GetPointDistance(P(3, 12), P(1, 0), P(1, 10)), 10);
+        Assert.Equal(5, Utility.GetPointDistance(P(4, 5), P(1, 1), P(1, 1)));
     }
 
     [Fact]
@@ -40,13 +41,14 @@ public class GeometryTests
         Assert.Equal(5, ring.Points.Count);
         Assert.True(ring.IsPolyline);
 
+        ring.LineType = LineTypeEnum.Close;
         DfLine copy = ring.Copy();
-        Assert.Equal(("R", "A"), (copy.Name, copy.Layer));
+        Assert.Equal(("R", "A", LineTypeEnum.Close), (copy.Name, copy.Layer, copy.LineType));
         Assert.Equal(ring.Points, copy.Points);
         var target = new DfLine(new List<DfPoint> { P(9, 9) });
         ring.CopyTo(target);
         Assert.Equal(ring.Points, target.Points);
-        Assert.Equal(("R", "A"), (target.Name, target.Layer));
+        Assert.Equal(("R", "A", LineTypeEnum.Close), (target.Name, target.Layer, target.LineType));
 
         copy.RemovePoints(1);
         Assert.Equal(new[] { ring.Points[0] }, copy.Points);

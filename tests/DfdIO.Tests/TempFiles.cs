@@ -18,5 +18,14 @@ public sealed class TempFiles : IDisposable
     /// <summary>The lines joined and ended with Environment.NewLine, as the writers end them.</summary>
     public static string Lines(params string[] lines) => string.Join(Environment.NewLine, lines) + Environment.NewLine;
 
+    /// <summary>Runs the action with the named culture as the current culture, then puts the old one back.</summary>
+    public static void InCulture(string name, Action action)
+    {
+        var saved = System.Globalization.CultureInfo.CurrentCulture;
+        System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo(name);
+        try { action(); }
+        finally { System.Globalization.CultureInfo.CurrentCulture = saved; }
+    }
+
     public void Dispose() => Directory.Delete(Dir, true);
 }
