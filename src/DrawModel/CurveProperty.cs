@@ -49,7 +49,7 @@ public class CurveProperty : DrawerProperty
             return "HowToViewCurve" + Environment.NewLine + Content;
         }
         else
-            return $"HowToViewCurve{Environment.NewLine}{Content}{Environment.NewLine}Layer M {Name}{Environment.NewLine}Layer HowToViewCurve";
+            return $"HowToViewCurve{Environment.NewLine}{Content}Layer M {Name}{Environment.NewLine}Layer HowToViewCurve";
     }
 
     public override string ToString()
@@ -106,8 +106,8 @@ public class CurveProperty : DrawerProperty
                 {
                     strContent.AppendLine(strLine);
                     int iTotalLine = saFileData.Length;
-                    // Content is assigned only at an end marker: a blank line or the closing layer
-                    // line. If the data runs out first, Content is left as it was.
+                    // Content is assigned at an end marker: a blank line or the closing layer line,
+                    // or when the data runs out first.
                     while (curLine < iTotalLine)
                     {
                         strLine = saFileData[curLine++];
@@ -157,6 +157,7 @@ public class CurveProperty : DrawerProperty
                         }
 
                     }
+                    Content = strContent.ToString();
                 }
                 break;
             default:

@@ -18,7 +18,7 @@ public class DrawerGroup : DrawerElementBase
 
     public override string ToString()
     {
-        return $"Block\r\n{Flags}\r\n{XyDraw.ToDfdString()}\r\nEndBlock";
+        return $"Block\r\n{Flags}\r\n{XyDraw?.ToDfdString()}\r\nEndBlock";
     }
 
     /// <summary>

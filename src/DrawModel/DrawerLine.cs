@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Text;
 using System.Xml.Serialization;
 
@@ -146,7 +147,7 @@ public class DrawerLine : DrawerElementBase
                 string[] homeData = strLine.Split(' ');
                 if (homeData[0] == "W")
                 {
-                    Width = Convert.ToDouble(homeData[1]);
+                    Width = Convert.ToDouble(homeData[1], CultureInfo.InvariantCulture);
                 }
                 else
                 {
@@ -170,16 +171,16 @@ public class DrawerLine : DrawerElementBase
                 {
                     if (itemLength > 1)
                     {
-                        lineNode.X = Convert.ToDouble(tempLineDataBuild[0]);
-                        lineNode.Y = Convert.ToDouble(tempLineDataBuild[1]);
+                        lineNode.X = Convert.ToDouble(tempLineDataBuild[0], CultureInfo.InvariantCulture);
+                        lineNode.Y = Convert.ToDouble(tempLineDataBuild[1], CultureInfo.InvariantCulture);
                     }
                     if (itemLength > 2)
                     {
-                        lineNode.Z = Convert.ToDouble(tempLineDataBuild[2]);
+                        lineNode.Z = Convert.ToDouble(tempLineDataBuild[2], CultureInfo.InvariantCulture);
                     }
                     if (itemLength > 3)
                     {
-                        lineNode.L = Convert.ToDouble(tempLineDataBuild[3]);
+                        lineNode.L = Convert.ToDouble(tempLineDataBuild[3], CultureInfo.InvariantCulture);
                     }
                     Nodes.Add(lineNode);
                 }

@@ -181,14 +181,15 @@ public class DrawerMesh : DrawerElementBase
         sb.AppendLine("Mesh");
         sb.AppendLine($"{StyleFlag} {OtherStyle}");
         sb.AppendLine($"{ZipInfo}");
-        sb.AppendLine(MeshData);
+        // Each section read back ends with its own line break.
+        sb.Append(MeshData);
         if (!string.IsNullOrEmpty(ColorRuler))
         {
-            sb.AppendLine(ColorRuler);
+            sb.Append(ColorRuler);
         }
         if (!string.IsNullOrEmpty(MeshColor))
         {
-            sb.AppendLine(MeshColor);
+            sb.Append(MeshColor);
         }
         sb.AppendLine();
         return sb.ToString();

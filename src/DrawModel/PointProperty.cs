@@ -42,7 +42,7 @@ public class PointProperty : DrawerProperty
             return "HowToViewPoint" + Environment.NewLine + Content;
         }
         else
-            return $"HowToViewPoint{Environment.NewLine}{Content}{Environment.NewLine}Layer M {Name}{Environment.NewLine}Layer HowToViewPoint";
+            return $"HowToViewPoint{Environment.NewLine}{Content}Layer M {Name}{Environment.NewLine}Layer HowToViewPoint";
     }
 
     public override string ToString()
@@ -130,8 +130,9 @@ public class PointProperty : DrawerProperty
                             strContent.AppendLine(strLine);
                         }
                     }
-                    // Reached only when the data ends inside the block, with Content not yet
-                    // assigned.
+                    // Reached only when the data ends inside the block; the lines read so far are
+                    // the Content.
+                    Content = strContent.ToString();
                     break;
                 default:
                     // Step back so the caller rereads this line.

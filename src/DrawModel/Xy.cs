@@ -267,8 +267,8 @@ namespace DfdIO.DrawModel
             if (DisplayRange != RectangleF.Empty)
             {
                 sb.AppendLine($"Display");
-                sb.AppendLine($"{DisplayRange.X},{DisplayRange.Y}");     
-                sb.AppendLine($"{DisplayRange.Right},{DisplayRange.Bottom}");
+                sb.AppendLine(FormattableString.Invariant($"{DisplayRange.X},{DisplayRange.Y}"));     
+                sb.AppendLine(FormattableString.Invariant($"{DisplayRange.Right},{DisplayRange.Bottom}"));
             }
 
             foreach (Symbol symbol in Symbols)
@@ -349,7 +349,7 @@ namespace DfdIO.DrawModel
             DetectionResult result = CharsetDetector.DetectFromFile(FilePath);
 
             //Read the contents of the file into a string array
-            string[] DataLines = File.ReadAllLines(FilePath, result.Detected.Encoding);  ////分行
+            string[] DataLines = File.ReadAllLines(FilePath, result.Detected?.Encoding ?? Encoding.Default);  ////分行
             int curLine = 0;
             int Read = 0;
             // Only the .XYZ extension, in any letter case, picks the point reader; every other
@@ -408,11 +408,11 @@ namespace DfdIO.DrawModel
                     continue;
                 }
 
-                // Everything after the first five characters is the name, for example "Name  Map1"
+                // Everything after the first four characters is the name, for example "Name  Map1"
                 // gives "Map1".
                 if (strCur.StartsWith("NAME", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    Name = strCur.Substring(5).Trim();
+                    Name = strCur.Substring(4).Trim();
                     continue;
                 }
 
@@ -668,9 +668,8 @@ namespace DfdIO.DrawModel
 
                 if (strCur.StartsWith("CLASS", StringComparison.CurrentCultureIgnoreCase))
                 {
-                    // A "CLASS" line with no second word throws here.
                     string[] tmp = strCur.Split();
-                    if (!tmp[1].Equals("LAYER", StringComparison.CurrentCultureIgnoreCase))
+                    if (tmp.Length > 1 && !tmp[1].Equals("LAYER", StringComparison.CurrentCultureIgnoreCase))
                     {
                         Layers.Add(new DrawerLayer(tmp[1]));
                     }
@@ -689,6 +688,7 @@ namespace DfdIO.DrawModel
                             Elements.Remove(point);
                             point.Name = strLayerCur;
                             Styles.Add(point);
+                            point = null;
                             continue;
                         }
 
@@ -697,6 +697,7 @@ namespace DfdIO.DrawModel
                             Elements.Remove(curve);
                             curve.Name = strLayerCur;
                             Styles.Add(curve);
+                            curve = null;
                             continue;
                         }
                     }
@@ -743,13 +744,12 @@ namespace DfdIO.DrawModel
                                 Elements.Add(new DrawerOther(strCur));
                             }
                         }
-                        else if (sa[1] == "HowToViewPoint")
+                        // Without a property read before, the line is kept as raw text.
+                        else if (sa[1] == "HowToViewPoint" && point != null)
                         {
-                            // Here point and curve may be null, so the code depends on a property
-                            // having been read before.
                             point.Name = strLayerCur;
                         }
-                        else if (sa[1] == "HowToViewCurve")
+                        else if (sa[1] == "HowToViewCurve" && curve != null)
                         {
                             curve.Name = strLayerCur;
                         }

@@ -11,10 +11,10 @@ public class XyTests
         "HowToViewCurve", "ValueZ 0.01", "Layer M Fault", "Layer HowToViewCurve",
         "HowToViewCurve", "NoDraw", "",
         "HowToViewPoint", "FONT 1 2", "Layer M Well", "Layer HowToViewPoint",
-        "Layer M A", "Pline.L1", "1,2", "3,4", "", "Pline.L2", "5,6,7", "8,9,10", "",
+        "Layer M A", "A HowToViewPoint", "Pline.L1", "1,2", "3,4", "", "Pline.L2", "5,6,7", "8,9,10", "",
         "3dPoint 11,12,13 0 P1", "Point 14,15,16 P2",
         "Group", "0", "Layer M A", "Pline.G1", "0,0", "1,0", "", "EndGroup",
-        "Layer M G", "Mesh", "69633 1 0", "zip 100", "AAAA", "", "Layer M B" };
+        "Layer M G", "Mesh", "69633 1 0", "zip 100", "AAAA", "_ColorRuler", "R1", "_MeshColor", "C0", "C1", "", "Layer M B" };
 
     static string Shape(Xy xy) => string.Join("|", xy.Elements
         .Where(e => e is DrawerLine || e is DrawerPoint)
@@ -55,7 +55,9 @@ public class XyTests
         Assert.Equal(("Map1", new RectangleF(10, 20, 100, 50)), (saved.Name, saved.DisplayRange));
         Assert.Equal("S1", saved.Symbols.Single().Name);
         Assert.Equal("G1", saved.Elements.OfType<DrawerGroup>().Single().XyDraw.Elements.OfType<DrawerLine>().Single().Name);
-        Assert.Equal("AAAA", saved.Elements.OfType<DrawerMesh>().Single().MeshData.Trim());
+        var savedMesh = saved.Elements.OfType<DrawerMesh>().Single();
+        Assert.Equal(("AAAA", mesh.ColorRuler, mesh.MeshColor), (savedMesh.MeshData.Trim(), savedMesh.ColorRuler, savedMesh.MeshColor));
+        Assert.Equal(new[] { "0", "A", "G" }, saved.Layers.Select(l => l.Name));
 
         var buffer = new Xy();
         buffer.DfdReadBuffer(string.Join(Environment.NewLine, Drawing));
@@ -101,20 +103,28 @@ public class XyTests
     public void ScanningRulesOfTheReader()
     {
         var xy = new Xy();
-        xy.DfdReadBuffer(string.Join(Environment.NewLine, "Version 2010", "Scale", "0 5", "Layer M A", "3dPoint 1,2,3 45", "3dPoint 4,5,6", "Point 7,8 9 Q"));
+        xy.DfdReadBuffer(string.Join(Environment.NewLine, "Version 2010", "Scale", "0 5", "Layer M A", "3dPoint 1,2,3 45", "3dPoint 4,5,6", "Point 7,8 9 Q", "HowToViewCurve", "NoDraw 1"));
         Assert.Equal(2010, xy.Version);
         Assert.Equal(new SizeF(1, 1), xy.ScaleSize);
         var points = xy.Elements.OfType<DrawerPoint>().Select(p => (p.X, p.Y, p.Z, p.Angle, p.Name)).ToArray();
         Assert.Equal(new[] { (1.0, 2.0, 3.0, 45.0, (string)null), (4.0, 5.0, 6.0, 0.0, null), (7.0, 8.0, 0.0, 0.0, null) }, points);
+        Assert.Equal("NoDraw 1" + Environment.NewLine, xy.Elements.OfType<CurveProperty>().Single().Content);
+        TempFiles.InCulture("de-DE", () =>
+        {
+            var dotted = new Xy();
+            dotted.DfdReadBuffer(string.Join(Environment.NewLine, "Pline.L", "W 0.5", "1.5,2", ""));
+            DrawerLine line = dotted.Elements.OfType<DrawerLine>().Single();
+            Assert.Equal((0.5, 1.5), (line.Width, line.Nodes[0].X));
+        });
     }
 
     [Fact]
     public void PropertiesCloneIntoNewObjects()
     {
-        var point = new PointProperty(new Xy()) { Name = "Well", Content = "FONT" };
+        var point = new PointProperty(new Xy()) { Name = "Well", Content = "FONT" + Environment.NewLine };
         var clone = Assert.IsType<PointProperty>(point.Clone());
         Assert.NotSame(point, clone);
-        Assert.Equal(("Well", "FONT"), (clone.Name, clone.Content));
+        Assert.Equal(("Well", "FONT" + Environment.NewLine), (clone.Name, clone.Content));
         Assert.Equal("HowToViewPoint" + Environment.NewLine + "FONT" + Environment.NewLine + "Layer M Well" + Environment.NewLine + "Layer HowToViewPoint", clone.ToString());
     }
 }
