@@ -38,7 +38,7 @@ namespace DfdIO.Elements
 
         public void AddPoint(string x, string y)
         {
-            AddPoint(Convert.ToDouble(x), Convert.ToDouble(y));
+            AddPoint(Convert.ToDouble(x, System.Globalization.CultureInfo.InvariantCulture), Convert.ToDouble(y, System.Globalization.CultureInfo.InvariantCulture));
         }
 
         public void AddPoint(double x, double y)

@@ -80,13 +80,13 @@ namespace DfdIO.Elements
         /// <param name="z"></param>
         public DfdElementPoint CreatePoint(string x, string y, string z)
         {
-            // Coordinates are converted with the current culture, the same as
+            // Coordinates are converted with the invariant culture, the same as
             // DfdElementLine.AddPoint.
             var e = new DfdElementPoint(this)
             {
-                X = Convert.ToDouble(x),
-                Y = Convert.ToDouble(y),
-                Z = Convert.ToDouble(z)
+                X = Convert.ToDouble(x, System.Globalization.CultureInfo.InvariantCulture),
+                Y = Convert.ToDouble(y, System.Globalization.CultureInfo.InvariantCulture),
+                Z = Convert.ToDouble(z, System.Globalization.CultureInfo.InvariantCulture)
             };
             Elements.Add(e);
             return e;

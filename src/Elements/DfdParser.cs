@@ -374,9 +374,9 @@ namespace DfdIO.Elements
                 }
 
                 var point = parsers.ForwardLayerParser.GetLastLayer(doc).Create3DPoint(m.Groups["name"].Value);
-                point.X = Convert.ToDouble(m.Groups["x"].Value);
-                point.Y = Convert.ToDouble(m.Groups["y"].Value);
-                point.Z = Convert.ToDouble(m.Groups["z"].Value);
+                point.X = Convert.ToDouble(m.Groups["x"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                point.Y = Convert.ToDouble(m.Groups["y"].Value, System.Globalization.CultureInfo.InvariantCulture);
+                point.Z = Convert.ToDouble(m.Groups["z"].Value, System.Globalization.CultureInfo.InvariantCulture);
                 if (m.Groups["style"].Success)
                 {
                     point.Style = Convert.ToInt32(m.Groups["style"].Value);

@@ -57,10 +57,10 @@ namespace DfdIO.Elements
         public long LineNumber => impl.LineNumber;
 
         /// <summary>
-        /// Checks only the underlying stream, not the push-back queue, so a pushed-back final line
-        /// may be skipped by loops that test this.
+        /// Checks the push-back queue as well as the underlying stream, so a pushed-back final
+        /// line is still read by loops that test this.
         /// </summary>
-        bool IDfdReader.EndOfStream => this.EndOfStream;
+        bool IDfdReader.EndOfStream => impl.EndOfStream;
 
         public IDfdContentReader CreateContentReader() => impl.CreateContentReader();
 
@@ -72,7 +72,8 @@ namespace DfdIO.Elements
     }
 
     /// <summary>
-    /// Reads one buffered block; the end is detected by Peek, so only stored text is checked.
+    /// Reads one buffered block; the end is detected by Peek and the push-back queue, so only
+    /// stored text is checked.
     /// </summary>
     public class DfdStringReader : System.IO.StringReader, IDfdContentReader
     {
@@ -82,7 +83,7 @@ namespace DfdIO.Elements
 
         void Initialize()
         {
-            impl = new DfdReaderImpl(base.ReadLineAsync, () => EndOfStream);
+            impl = new DfdReaderImpl(base.ReadLineAsync, () => this.Peek() == -1);
         }
 
         public DfdStringReader(string s)
@@ -106,7 +107,7 @@ namespace DfdIO.Elements
 
         public string CurrentLine => impl.CurrentLine;
 
-        public bool EndOfStream => this.Peek() == -1;
+        public bool EndOfStream => impl.EndOfStream;
 
         public long LineNumber => impl.LineNumber;
 
@@ -184,6 +185,8 @@ namespace DfdIO.Elements
 
         internal string CurrentLine { get; private set; }
 
+        internal bool EndOfStream => queueLine.Count == 0 && endOfStream();
+
         /// <summary>
         /// The content reader covers only the last ReadUntil block, which begins with the line
         /// current when ReadUntil was called.
@@ -208,7 +211,7 @@ namespace DfdIO.Elements
             CurrentBlock.AppendLine(CurrentLine);
             int i = 0;
 
-            while (!endOfStream())
+            while (!EndOfStream)
             {
                 var c = await ReadLineAsync();
                 var line = c;

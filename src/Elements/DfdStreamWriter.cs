@@ -5,7 +5,7 @@ using System.Threading.Tasks;
 namespace DfdIO.Elements
 {
     /// <summary>
-    /// Writes GB2312 text; format arguments use the writer's FormatProvider.
+    /// Writes GB2312 text; format arguments use the invariant culture.
     /// </summary>
     public class DfdStreamWriter : System.IO.StreamWriter, IDfdWriter
     {
@@ -47,7 +47,8 @@ namespace DfdIO.Elements
         /// </summary>
         public void WriteDocument(DfdDocument doc)
         {
-            WriteDocumentAsync(doc).Wait();
+            // Run on the thread pool, so the awaits inside never wait for a blocked caller's context.
+            Task.Run(() => WriteDocumentAsync(doc)).Wait();
             WriteLine(string.Empty);
         }
 
@@ -58,9 +59,8 @@ namespace DfdIO.Elements
 
         public async Task WriteLineAsync(string format, params object[] arg)
         {
-            // Uses FormatProvider so that numbers are written in the writer's culture, which
-            // should match the culture used when reading.
-            await base.WriteLineAsync(string.Format(FormatProvider, format, arg));
+            // Numbers are written with a dot, in the invariant culture the readers parse with.
+            await base.WriteLineAsync(string.Format(System.Globalization.CultureInfo.InvariantCulture, format, arg));
         }
     }
 }

@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Text;
 using DfdIO.Elements;
 
@@ -11,13 +12,13 @@ public class ElementModelTests
         "Class Layer", "Layer M A", "Layer ViewAndEdit", "Layer M B", "Layer ViewNotEdit", "",
         "HowToViewCurve", "_Color", "ValueZ 0.01", "Layer M A", "Layer HowToViewCurve", "Color 255",
         "Layer M A", "Pline.L1", "1,2", "3,4", "Dash", "", "3dPoint 5,6,7 3 W1", "3dPoint 8,9,10", "",
-        "Layer M B", "3dPoint 9,10,11 0 P1", "Pline.L2", "5,6", "7,8", "" };
+        "Layer M B", "3dPoint 9.5,10,11 0 P1", "Pline.L2", "5.5,6", "7,8", "3dPoint 12,13,14 0 P3" };
 
     static string Lines(DfdLayer layer) => string.Join("|", layer.Elements.OfType<DfdElementLine>()
-        .Select(l => $"{l.Name}:{string.Join(";", l.Points.Select(p => $"{p.X},{p.Y}"))}:{string.Join(";", l.Properties)}"));
+        .Select(l => $"{l.Name}:{string.Join(";", l.Points.Select(p => FormattableString.Invariant($"{p.X},{p.Y}")))}:{string.Join(";", l.Properties)}"));
 
     static string Points(DfdLayer layer) => string.Join("|", layer.Elements.OfType<DfdElement3DPoint>()
-        .Select(p => $"{p.Name}:{p.X},{p.Y},{p.Z}:{p.Style}"));
+        .Select(p => FormattableString.Invariant($"{p.Name}:{p.X},{p.Y},{p.Z}:{p.Style}")));
 
     static void AssertSymbol(DfdDocument doc)
     {
@@ -38,18 +39,19 @@ public class ElementModelTests
         DfdLayer a = cls.Layers[0], b = cls.Layers[1];
         Assert.Equal(new[] { "_Color", "ValueZ 0.01" }, a.HowToViewCurves.Properties);
         Assert.Equal("L1:1,2;3,4:Dash", Lines(a));
-        Assert.Equal("L2:5,6;7,8:", Lines(b));
+        Assert.Equal("L2:5.5,6;7,8:", Lines(b));
         DfdElementLine l1 = a.FindLineByName("L1");
         Assert.Equal(255, l1.Color.Value);
         Assert.Same(a.HowToViewCurves, l1.HowToViewCurves);
         Assert.Equal("W1:5,6,7:3|:8,9,10:0", Points(a));
-        Assert.Equal("P1:9,10,11:0", Points(b));
+        Assert.Equal("P1:9.5,10,11:0|P3:12,13,14:0", Points(b));
         AssertSymbol(doc);
     }
 
     [Fact]
     public async Task SavedDocumentParsesBackToTheSameLayers()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         using var t = new TempFiles();
         DfdDocument doc = await DfdDocument.ParseAsync(t.Write("doc.dfd", Drawing));
         string saved = t.Path("saved.dfd");
@@ -59,9 +61,9 @@ public class ElementModelTests
         DfdClass cls = Assert.Single(again.Classes);
         Assert.Equal(new[] { "A", "B" }, cls.Layers.Select(l => l.Name));
         Assert.Equal("L1:1,2;3,4:Dash", Lines(cls.Layers[0]));
-        Assert.Equal("L2:5,6;7,8:", Lines(cls.Layers[1]));
+        Assert.Equal("L2:5.5,6;7,8:", Lines(cls.Layers[1]));
         Assert.Equal("W1:5,6,7:3|:8,9,10:0", Points(cls.Layers[0]));
-        Assert.Equal("P1:9,10,11:0", Points(cls.Layers[1]));
+        Assert.Equal("P1:9.5,10,11:0|P3:12,13,14:0", Points(cls.Layers[1]));
         Assert.Equal(255, cls.Layers[0].FindLineByName("L1").Color.Value);
         AssertSymbol(again);
     }
@@ -107,6 +109,23 @@ public class ElementModelTests
             "FGrid", "0,0", "100,50", "10,5 40 100 3", "0 0 1 1", "50 2309", "",
             "", "Layer M A", "", "");
         Assert.Equal(expected, Encoding.ASCII.GetString(ms.ToArray()));
+
+        using var t = new TempFiles();
+        for (int i = 0; i < 5000; i++) line.AddPoint(i, i);
+        var ui = new Thread(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(new BlockedContext());
+            using var file = new DfdStreamWriter(t.Path("ui.dfd"));
+            file.WriteDocument(doc);
+        }) { IsBackground = true };
+        ui.Start();
+        Assert.True(ui.Join(TimeSpan.FromSeconds(30)));
+    }
+
+    /// <summary>A context that never runs what is posted to it, as a UI thread that is waiting.</summary>
+    class BlockedContext : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback d, object state) { }
     }
 
     [Fact]
