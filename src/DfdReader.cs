@@ -704,8 +704,8 @@ namespace DfdIO
 
         /// <summary>
         /// Advances the reader past the symbol blocks, the "Class Layer" run and the HowToView
-        /// style sections that end with their closing line. The line it returns has already been
-        /// consumed.
+        /// style sections that end with their closing line or, when unnamed, with a blank line.
+        /// The line it returns has already been consumed.
         /// </summary>
         private string skipStylesDFD(StreamReader sr)
         {
@@ -744,8 +744,8 @@ namespace DfdIO
                     while (sr.Peek() >= 0)
                     {
                         s = sr.ReadLine();
-                        //如果样式结束，则跳出内循环
-                        if (s.StartsWith("Layer HowToViewCurve") || s.StartsWith("Layer HowToViewPoint"))
+                        //如果样式结束（结束行或空行），则跳出内循环
+                        if (string.IsNullOrEmpty(s) || s.StartsWith("Layer HowToViewCurve") || s.StartsWith("Layer HowToViewPoint"))
                         {
                             break;
                         }
@@ -756,7 +756,7 @@ namespace DfdIO
                         }
                     }
                     //样式正常结束，则继续跳过下一个样式
-                    if (s.StartsWith("Layer HowToViewCurve") || s.StartsWith("Layer HowToViewPoint"))
+                    if (string.IsNullOrEmpty(s) || s.StartsWith("Layer HowToViewCurve") || s.StartsWith("Layer HowToViewPoint"))
                     {
                         s = sr.ReadLine();
                         continue;

@@ -108,6 +108,17 @@ public class DfdReaderTests
         Assert.True(reader.ReplaceStyles(des, "", "HowToViewCurve\nNoDraw\nLayer M 断层\nLayer HowToViewCurve"));
         Assert.EndsWith("Layer M 断层" + Environment.NewLine + "Pline.断层线一号\r\n1,1\r\n\r\nLayer M 煤层底板等高线\r\nPline.陷落柱边界\r\n2,2\r\n\r\n", File.ReadAllText(des, gb));
         Assert.Equal(new[] { "煤层底板等高线" }, new DfdReader(des).SearchLayers("煤层"));
+
+        // An unnamed style section ends at its blank line, and skipping stops at the State line.
+        string open = t.Write("open.dfd", "Version 2022", "New Sym1", "Version 2022", "Name Sym1", "Layer M 0", "Pline", "0,0", "1,1", "", "EndNew",
+            "Class Layer", "Layer M Strata", "Layer ViewAndEdit", "", "HowToViewCurve", "Property 0 0", "Layer M Fault", "Layer HowToViewCurve",
+            "HowToViewPoint", "", "State 10", "Color 0", "Layer M Strata", "Pline.S1", "0,0", "5,5", "", "Layer M Wells", "3dPoint 900,1000,14 0 W2");
+        Assert.True(reader.ReplaceStyles(open, "New S2\r\nEndNew", "HowToViewCurve\r\nProperty 9 9\r\nLayer M X\r\nLayer HowToViewCurve"));
+        text = File.ReadAllText(open);
+        Assert.EndsWith("Layer HowToViewCurve" + Environment.NewLine + Environment.NewLine + "State 10" + Environment.NewLine + "Color 0\r\nLayer M Strata\r\nPline.S1\r\n0,0\r\n5,5\r\n\r\nLayer M Wells\r\n3dPoint 900,1000,14 0 W2\r\n", text);
+        Assert.DoesNotContain("Sym1", text);
+        Assert.DoesNotContain("Property 0 0", text);
+        Assert.DoesNotContain("HowToViewPoint", text);
     }
 
     [Fact]
