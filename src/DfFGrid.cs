@@ -77,8 +77,7 @@ namespace DfdIO
         {
             // Uses a fixed spacing of 1000. The second value is 40% of the font height and the
             // last is half of it; for example, height 10 gives 4 and 5.
-            string str = string.Format("FGrid\r\n{0},{1}\r\n{2},{3}\r\n1000 1000 {4} {5} 29263\r\n0 0 1 1\r\n{6} 2313", this.Left, this.Bottom, this.Right, this.Top, (double)(this.Text.Height * 0.4), this.Text.Height, (double)(this.Text.Height / 2));
-            return str;
+            return string.Format("FGrid\r\n{0},{1}\r\n{2},{3}\r\n1000 1000 {4} {5} 29263\r\n0 0 1 1\r\n{6} 2313", this.Left, this.Bottom, this.Right, this.Top, this.Text.Height * 0.4, this.Text.Height, this.Text.Height / 2);
         }
     }
 }

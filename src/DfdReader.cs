@@ -597,8 +597,7 @@ namespace DfdIO
                 return null;
             }
 
-            List<string> strReturn = DfFormat.SearchChildLayers(sData, layerName);
-            return strReturn;
+            return DfFormat.SearchChildLayers(sData, layerName);
         }
 
         /// <summary>

@@ -117,8 +117,7 @@ namespace DfdIO {
         public void WriteDfdPoint(string dataBlock, int nameIndex, int xIndex, int yIndex, int zIndex, int lIndex,
                                   int layerIndex) {
             System.IO.StreamWriter sw = new System.IO.StreamWriter(fileName, Append, parseEncoding(fileName));
-            string wmong = DfFormat.ToDfdPoint(dataBlock, nameIndex, xIndex, yIndex, zIndex, lIndex, layerIndex);
-            sw.Write(wmong);
+            sw.Write(DfFormat.ToDfdPoint(dataBlock, nameIndex, xIndex, yIndex, zIndex, lIndex, layerIndex));
             sw.Flush();
             sw.Close();
         }

@@ -198,12 +198,7 @@ namespace DfdIO {
             //解压
             var data = ZlibStream.UncompressBuffer(g32Buffer);
 
-            string strtemp1;
-            strtemp1 = Convert.ToString(data);    //data转为字符串
-
-            byte[] g32Byte = data;
-
-            var byteStream = new MemoryStream(g32Byte);
+            var byteStream = new MemoryStream(data);
             byteStream.Seek(0, SeekOrigin.Begin);
             using (var binaryReader = new BinaryReader(byteStream)) {
                 sb = new StringBuilder();
@@ -336,7 +331,7 @@ namespace DfdIO {
             if (mesh.NumX < 0 || mesh.NumY < 0) {
                 return false;
             }
-            nCount = (long)mesh.NumX * mesh.NumY;
+            nCount = mesh.NumX * mesh.NumY;
             if (nCount > Array.MaxLength) {
                 return false;
             }
