@@ -32,9 +32,9 @@ public class DrawerMesh : DrawerElementBase
     {
         get
         {
-            // Tests bit 0x2000 (8192). The default 69633 is 0x11001, so that bit is clear and
-            // AutoUpdate is false. Setting it gives 69633 | 8192 = 77825.
-            if ((StyleFlag & 0x2000) > 0)
+            // Tests the MESH_UPDATE_RULER bit, 0x2000 (8192). The default 69633 is 0x11001, so that
+            // bit is clear and AutoUpdate is false. Setting it gives 69633 | 8192 = 77825.
+            if ((StyleFlag & (int)MeshAlphaType.MESH_UPDATE_RULER) > 0)
             {
                 return true;
             }
@@ -45,11 +45,11 @@ public class DrawerMesh : DrawerElementBase
         {
             if (value)
             {
-                StyleFlag |= 0x2000;
+                StyleFlag |= (int)MeshAlphaType.MESH_UPDATE_RULER;
             }
             else
             {
-                StyleFlag &= ~0x2000;
+                StyleFlag &= ~(int)MeshAlphaType.MESH_UPDATE_RULER;
             }
         }
     }
